@@ -428,6 +428,7 @@ public class AdManager : Singleton<AdManager>
     private void OnAdmobInit()
     {
         IsAdmobReady = true;
+        Subscribe();
         DebugLog("Admob is initialized");
     }
 

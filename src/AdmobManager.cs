@@ -55,10 +55,11 @@ public class AdmobManager : MonoBehaviour, IAdManager
         try
         {
 #if UNITY_IOS
-            string appId = Properties.AppIdIos;
+            string appId = Properties.AppIdIOS;
 #else
             string appId = Properties.AppIdAndroid;
 #endif
+            MobileAds.Initialize(appId);
             _admobHelper = new AdmobHelper(IsTestDevice ? SystemInfo.deviceUniqueIdentifier.ToUpper() : null);
             _admobEventManager = new AdmobEventManager(this);
 
@@ -125,7 +126,7 @@ public class AdmobManager : MonoBehaviour, IAdManager
             _banner = null;
         }
 #if UNITY_IOS
-        string unitId = Properties.Banners.First().AdnroidId;
+        string unitId = Properties.Banners.First().IosId;
 #else
         string unitId = Properties.Banners.First().AdnroidId;
 #endif
@@ -151,7 +152,7 @@ public class AdmobManager : MonoBehaviour, IAdManager
         if (NoAds) return;
         if (MaxTryTimes <= tryTimes) return;
 #if UNITY_IOS
-        string unitId = Properties.Interstitials.First().IOSId;
+        string unitId = Properties.Interstitials.First().IosId;
 #else
         string unitId = Properties.Interstitials.First().AdnroidId;
 #endif
@@ -165,7 +166,7 @@ public class AdmobManager : MonoBehaviour, IAdManager
     {
         if (MaxTryTimes <= tryTimes) return;
 #if UNITY_IOS
-        _rewardVideoUnitId = Properties.RewardVideos.First().IOSId;
+        _rewardVideoUnitId = Properties.RewardVideos.First().IosId;
 #else
         _rewardVideoUnitId = Properties.RewardVideos.First().AdnroidId;
 #endif

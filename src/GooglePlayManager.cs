@@ -46,6 +46,11 @@ public class GooglePlayManager : MonoBehaviour
 
     private void OnSignInCallback(bool success)
     {
+        if (success)
+        {
+            StartCoroutine(SetTopPlayer());
+            StartCoroutine(SetCurrentScore());
+        }
     }
 
     public void ShowLeaderboard()

@@ -13,6 +13,7 @@ public class ServiceManager : MonoBehaviour
         if (isBusy) return;
      
         currentReward = coins;
+        isBusy = true;
         Singleton<AdManager>.Instance.OnAdResultEvent -= Instance_OnAdResultEvent;
         Singleton<AdManager>.Instance.OnAdResultEvent += Instance_OnAdResultEvent;
         if (!Singleton<AdManager>.Instance.ShowRewardedVideo(null, null))

@@ -1,0 +1,9 @@
+public enum MenuType
+{
+    Main,
+    Shop,
+    Hint,
+    Sound,
+    Settings,
+    Pause
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A Vungle ad's result; nothing starts Vungle yet.
+/// </summary>
+public class VungleResult
+{
+}
