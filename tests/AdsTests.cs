@@ -94,7 +94,7 @@ public class AdsTests : SceneTest
         Scene.AdManager.ShowAdd();
         Scene.Run(0.1f);
 
-        Assert.Equal(1, Count("AdMob interstitial android-interstitial shown".Replace("android", Platform)));
+        Assert.Equal(1, Count("AdMob interstitial " + Platform + "-interstitial shown"));
         Assert.True(Output.IndexOf("interstitial") < Output.IndexOf("Unity Ads video"));
         Assert.True(Output.IndexOf("Unity Ads video") < Output.IndexOf("AdMob rewarded video"));
         Assert.Equal(0, Stars);
