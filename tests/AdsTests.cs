@@ -96,7 +96,7 @@ public class AdsTests : SceneTest
 
         Assert.Equal(1, Count("AdMob interstitial " + Platform + "-interstitial shown"));
         Assert.True(Output.IndexOf("interstitial") < Output.IndexOf("Unity Ads video"));
-        Assert.True(Output.IndexOf("Unity Ads video") < Output.IndexOf("AdMob rewarded video"));
+        Assert.True(Output.IndexOf("Unity Ads video") < Output.IndexOf("AdMob rewarded video " + Platform + "-rewarded shown"));
         Assert.Equal(0, Stars);
         Assert.True(Scene.AdManager.AdmobManager.IsInterstitialReady);
     }
@@ -136,6 +136,7 @@ public class AdsTests : SceneTest
         Scene.Run(0.1f);
         Assert.True(Scene.AdManager.IsUnityAddsReady);
         Assert.True(Scene.AdManager.IsAdmobReady);
+        Assert.Contains("AdMob started with app id ca-app-pub-0000000000000000~" + Platform, Output);
 
         Scene.AdManager.OnAdResultEvent += (sender, e) => results.Add(e.Item);
         Assert.True(Scene.AdManager.ShowInterstitial());
@@ -233,24 +234,6 @@ public class AdsTests : SceneTest
         admob.RequestRewardBasedVideo(0);
         Assert.False(admob.IsInterstitialReady || admob.IsRewardVideoReady);
     }
-
-#if UNITY_IOS
-    [Fact]
-    public void IosBuildUsesTheIosIds()
-    {
-        Scene.Run(1f);
-        Scene.AdManager.ShowBanner();
-        Scene.AdManager.ShowAdd();
-        Scene.AdManager.ShowAdd();
-        Scene.AdManager.ShowAdd();
-        Scene.Run(0.1f);
-
-        Assert.Contains("AdMob started with app id ca-app-pub-0000000000000000~ios", Output);
-        Assert.Contains("AdMob banner ios-banner shown", Output);
-        Assert.Contains("AdMob interstitial ios-interstitial shown", Output);
-        Assert.Contains("AdMob rewarded video ios-rewarded shown", Output);
-    }
-#endif
 
 #if UNITY_IOS
     const string Platform = "ios";
