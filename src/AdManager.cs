@@ -326,8 +326,13 @@ public class AdManager : Singleton<AdManager>
             {
                 _isSecondCheck = true;
                 _adType = AdType.None;
-                AdmobManager.ReloadAds();
-                return ShowRewardedVideo(action, vungleAction);
+                if (IsAdmobReady && AdmobManager != null)
+                {
+                    AdmobManager.ReloadAds();
+                }
+                bool isShown = ShowRewardedVideo(action, vungleAction);
+                _isSecondCheck = false;
+                return isShown;
             }
 
             _isSecondCheck = false;

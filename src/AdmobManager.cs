@@ -114,7 +114,10 @@ public class AdmobManager : MonoBehaviour, IAdManager
     public void RemoveAds()
     {
         if (_banner != null)
+        {
             _banner.Destroy();
+            _banner = null;
+        }
     }
 
     public void RequestBanner()
@@ -145,6 +148,7 @@ public class AdmobManager : MonoBehaviour, IAdManager
     {
         if (_banner != null)
             _banner.Hide();
+        _isBannerShowing = false;
     }
 
     public void RequestInterstitial(int tryTimes= 0)
@@ -157,6 +161,8 @@ public class AdmobManager : MonoBehaviour, IAdManager
         string unitId = Properties.Interstitials.First().AdnroidId;
 #endif
         _admobEventManager.RemoveEvents(_interstitial);
+        if (_interstitial != null)
+            _interstitial.Destroy();
         _interstitial = _admobHelper.RequestInterstitial(unitId);
         _admobEventManager.AddEvents(_interstitial);
         LoadInterstitial();

@@ -8,8 +8,8 @@ public static class MethodExtensionForMonoBehaviourTransform
     public static T GetOrAddComponent<T>(this Component child) where T : Component
     {
         T result = child.GetComponent<T>();
-        // Casting to object bypasses Unity's overloaded null check and tests the plain reference.
-        if ((object)result == null)
+        // Unity's overloaded null check also catches the placeholder that stands for a missing component.
+        if (result == null)
         {
             result = child.gameObject.AddComponent<T>();
         }

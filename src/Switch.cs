@@ -31,8 +31,8 @@ public class Switch : MonoBehaviour
             OnValueChanged(Event.LastValue);
         }
 
-        // Setting isOn afterwards fires onValueChanged only if the value still differs.
-        Toggle.isOn = Event.LastValue;
+        // The toggle is set afterwards without firing onValueChanged, so the event is raised once.
+        Toggle.SetIsOnWithoutNotify(Event.LastValue);
     }
 
     void OnValueChanged(bool value)

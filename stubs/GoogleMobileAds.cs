@@ -159,6 +159,11 @@ namespace GoogleMobileAds.Api
             Load();
         }
 
+        public void Destroy()
+        {
+            MarkDestroyed();
+        }
+
         public void Show()
         {
             if (Open("interstitial"))

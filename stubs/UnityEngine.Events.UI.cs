@@ -95,6 +95,11 @@ namespace UnityEngine.UI
             }
         }
 
+        public void SetIsOnWithoutNotify(bool value)
+        {
+            this.value = value;
+        }
+
         public class ToggleEvent : UnityEvent<bool>
         {
         }

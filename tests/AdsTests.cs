@@ -35,10 +35,24 @@ public class AdsTests : SceneTest
 
         Scene.ServiceManager.ShowAds(5);
         Scene.ServiceManager.ShowAds(5);
+        // The retry that served the last request is open to this one too.
+        Scene.ServiceManager.ShowAds(5);
         Scene.Run(0.1f);
 
+        Assert.Equal(15, Stars);
+        Assert.Equal(3, Count("Unity Ads video"));
+    }
+
+    [Fact]
+    public void WithoutAdmobTheSearchIsStillTriedOnceMore()
+    {
+        Scene.AdManager.AdmobManager = null;
+        Scene.Run(1f);
+
+        Scene.ServiceManager.ShowAds(5);
+        Scene.ServiceManager.ShowAds(5);
+
         Assert.Equal(10, Stars);
-        Assert.Equal(2, Count("Unity Ads video"));
     }
 
     [Fact]
