@@ -68,7 +68,7 @@ public class AdManager : Singleton<AdManager>
     {
         if (AdmobManager != null)
         {
-            AdmobManager.Subscribe(new UnityEngine.Events.UnityAction<AdResult>(OnAdmobResult));
+            AdmobManager.Subscribe(OnAdmobResult);
         }
 
         if (UnityAddsManager != null)

@@ -55,25 +55,25 @@ public class AdmobEventManager
     public void AddEvents(RewardBasedVideoAd rewardBasedVideo)
     {
         if (rewardBasedVideo == null) return;
-        rewardBasedVideo.OnAdLoaded += new EventHandler<EventArgs>(RewardBasedVideo_OnAdLoaded);
-        rewardBasedVideo.OnAdFailedToLoad += new EventHandler<AdFailedToLoadEventArgs>(RewardBasedVideo_OnAdFailedToLoad);
-        rewardBasedVideo.OnAdOpening += new EventHandler<EventArgs>(RewardBasedVideo_OnAdOpening);
-        rewardBasedVideo.OnAdStarted += new EventHandler<EventArgs>(RewardBasedVideo_OnAdStarted);
-        rewardBasedVideo.OnAdRewarded += new EventHandler<Reward>(RewardBasedVideo_OnAdRewarded);
-        rewardBasedVideo.OnAdClosed += new EventHandler<EventArgs>(RewardBasedVideo_OnAdClosed);
-        rewardBasedVideo.OnAdLeavingApplication += new EventHandler<EventArgs>(RewardBasedVideo_OnAdLeavingApplication);
+        rewardBasedVideo.OnAdLoaded += RewardBasedVideo_OnAdLoaded;
+        rewardBasedVideo.OnAdFailedToLoad += RewardBasedVideo_OnAdFailedToLoad;
+        rewardBasedVideo.OnAdOpening += RewardBasedVideo_OnAdOpening;
+        rewardBasedVideo.OnAdStarted += RewardBasedVideo_OnAdStarted;
+        rewardBasedVideo.OnAdRewarded += RewardBasedVideo_OnAdRewarded;
+        rewardBasedVideo.OnAdClosed += RewardBasedVideo_OnAdClosed;
+        rewardBasedVideo.OnAdLeavingApplication += RewardBasedVideo_OnAdLeavingApplication;
     }
 
     public void RemoveEvents(RewardBasedVideoAd rewardBasedVideo)
     {
         if (rewardBasedVideo == null) return;
-        rewardBasedVideo.OnAdLoaded -= new EventHandler<EventArgs>(RewardBasedVideo_OnAdLoaded);
-        rewardBasedVideo.OnAdFailedToLoad -= new EventHandler<AdFailedToLoadEventArgs>(RewardBasedVideo_OnAdFailedToLoad);
-        rewardBasedVideo.OnAdOpening -= new EventHandler<EventArgs>(RewardBasedVideo_OnAdOpening);
-        rewardBasedVideo.OnAdStarted -= new EventHandler<EventArgs>(RewardBasedVideo_OnAdStarted);
-        rewardBasedVideo.OnAdRewarded -= new EventHandler<Reward>(RewardBasedVideo_OnAdRewarded);
-        rewardBasedVideo.OnAdClosed -= new EventHandler<EventArgs>(RewardBasedVideo_OnAdClosed);
-        rewardBasedVideo.OnAdLeavingApplication -= new EventHandler<EventArgs>(RewardBasedVideo_OnAdLeavingApplication);
+        rewardBasedVideo.OnAdLoaded -= RewardBasedVideo_OnAdLoaded;
+        rewardBasedVideo.OnAdFailedToLoad -= RewardBasedVideo_OnAdFailedToLoad;
+        rewardBasedVideo.OnAdOpening -= RewardBasedVideo_OnAdOpening;
+        rewardBasedVideo.OnAdStarted -= RewardBasedVideo_OnAdStarted;
+        rewardBasedVideo.OnAdRewarded -= RewardBasedVideo_OnAdRewarded;
+        rewardBasedVideo.OnAdClosed -= RewardBasedVideo_OnAdClosed;
+        rewardBasedVideo.OnAdLeavingApplication -= RewardBasedVideo_OnAdLeavingApplication;
     }
     #endregion RewardBase
 
