@@ -151,12 +151,12 @@ public class AdManager : Singleton<AdManager>
         style.fontSize = (int)(height * 2 / 100);
         style.normal.textColor = Color.yellow;
         // This combined text is replaced on the next lines before any label is drawn.
-        string text = string.Format("Connected {0}\n Unity {1}\n Admob R {2} I {3}", Singleton<ConnectionUtils>.Instance.IsConnected, UnityAddsManager != null && UnityAddsManager.IsRewardVideoReady(),
+        string text = string.Format("Connected {0}\n Unity {1}\n Admob R {2} I {3}", ConnectionUtils.Instance.IsConnected, UnityAddsManager != null && UnityAddsManager.IsRewardVideoReady(),
             AdmobManager != null && AdmobManager.IsRewardVideoReady, AdmobManager != null && AdmobManager.IsInterstitialReady);
 
 
-        style.normal.textColor = Singleton<ConnectionUtils>.Instance.IsConnected ? Color.green : Color.red;
-        text = string.Format("Connected {0}", Singleton<ConnectionUtils>.Instance.IsConnected);
+        style.normal.textColor = ConnectionUtils.Instance.IsConnected ? Color.green : Color.red;
+        text = string.Format("Connected {0}", ConnectionUtils.Instance.IsConnected);
         GUI.Label(new Rect(5, (height - 400), 200, 20), text, style);
         if (UnityAddsManager != null)
         {
@@ -180,7 +180,7 @@ public class AdManager : Singleton<AdManager>
     /// </summary>
     IEnumerator CheckConnection()
     {
-        if (_isLostConnection && Singleton<ConnectionUtils>.Instance.IsConnected == true)
+        if (_isLostConnection && ConnectionUtils.Instance.IsConnected == true)
         {
             _isLostConnection = false;
             if (IsAdmobReady && AdmobManager != null)
@@ -190,7 +190,7 @@ public class AdManager : Singleton<AdManager>
         }
 
         yield return new WaitForSeconds(5);
-        if (!Singleton<ConnectionUtils>.Instance.IsConnected)
+        if (!ConnectionUtils.Instance.IsConnected)
         {
             _isLostConnection = true;
         }
@@ -269,10 +269,10 @@ public class AdManager : Singleton<AdManager>
         try
         {
             DebugLog(string.Format("Unity ready - {0} \n Admob ready - {1}", UnityAddsManager != null && UnityAddsManager.IsRewardVideoReady(), AdmobManager != null && AdmobManager.IsRewardVideoReady));
-            DebugLog(string.Format("Is Connected - {0}", Singleton<ConnectionUtils>.Instance.IsConnected));
+            DebugLog(string.Format("Is Connected - {0}", ConnectionUtils.Instance.IsConnected));
 
 
-            if (!Singleton<ConnectionUtils>.Instance.IsConnected)
+            if (!ConnectionUtils.Instance.IsConnected)
             {
                 return false;
             }

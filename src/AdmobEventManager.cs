@@ -151,7 +151,7 @@ public class AdmobEventManager
         {
             DebugLog("Failed RewardeVideo");
             DebugLog(e.Message);
-            if (Singleton<ConnectionUtils>.Instance.IsConnected && !e.Message.Contains("No fill"))
+            if (ConnectionUtils.Instance.IsConnected && !e.Message.Contains("No fill"))
                 _manager.LoadRewardVideo(1);
             ManageResult(AdResult.Failed);
         }
@@ -222,7 +222,7 @@ public class AdmobEventManager
         {
             DebugLog("Failed to load Interstitial");
             DebugLog(e.Message);
-            if (Singleton<ConnectionUtils>.Instance.IsConnected && !e.Message.Contains("No fill"))
+            if (ConnectionUtils.Instance.IsConnected && !e.Message.Contains("No fill"))
                 _manager.RequestInterstitial();
             ManageResult(AdResult.Failed);
         }

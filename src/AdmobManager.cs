@@ -217,7 +217,7 @@ public class AdmobManager : MonoBehaviour, IAdManager
     public void LoadRewardVideo(int tryTimes = 0)
     {
         _isRewardVideoLoaded = false;
-        if (!Singleton<ConnectionUtils>.Instance.IsConnected) return;
+        if (!ConnectionUtils.Instance.IsConnected) return;
         OnAddClosed(false);
         if (_rewardBasedVideo == null)
         {
@@ -230,7 +230,7 @@ public class AdmobManager : MonoBehaviour, IAdManager
     public void LoadInterstitial()
     {
         _isInterstitialLoaded = false;
-        if (!Singleton<ConnectionUtils>.Instance.IsConnected) return;
+        if (!ConnectionUtils.Instance.IsConnected) return;
         OnAddClosed(true);
         if (_interstitial == null)
         {

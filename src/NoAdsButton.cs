@@ -48,7 +48,7 @@ public class NoAdsButton : MonoBehaviour
 
     void OnClick()
     {
-        Singleton<PurchaseManager>.Instance.BuyNoAds();
+        PurchaseManager.Instance.BuyNoAds();
     }
 
     private void OnDisable()

@@ -26,7 +26,7 @@ public class RestoreIAP : MonoBehaviour
 
     void OnClick()
     {
-        Singleton<PurchaseManager>.Instance.RestorePurchases();
+        PurchaseManager.Instance.RestorePurchases();
     }
 
     private void OnDisable()

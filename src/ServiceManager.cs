@@ -14,18 +14,18 @@ public class ServiceManager : MonoBehaviour
      
         currentReward = coins;
         isBusy = true;
-        Singleton<AdManager>.Instance.OnAdResultEvent -= Instance_OnAdResultEvent;
-        Singleton<AdManager>.Instance.OnAdResultEvent += Instance_OnAdResultEvent;
-        if (!Singleton<AdManager>.Instance.ShowRewardedVideo(null, null))
+        AdManager.Instance.OnAdResultEvent -= Instance_OnAdResultEvent;
+        AdManager.Instance.OnAdResultEvent += Instance_OnAdResultEvent;
+        if (!AdManager.Instance.ShowRewardedVideo(null, null))
         {
-            Singleton<AdManager>.Instance.OnAdResultEvent -= Instance_OnAdResultEvent;
+            AdManager.Instance.OnAdResultEvent -= Instance_OnAdResultEvent;
             isBusy = false;
         }
     }
 
     private void Instance_OnAdResultEvent(object sender, EventArgs<AdManager.Result> e)
     {
-        Singleton<AdManager>.Instance.OnAdResultEvent -= Instance_OnAdResultEvent;
+        AdManager.Instance.OnAdResultEvent -= Instance_OnAdResultEvent;
         isBusy = false;
         switch (e.Item)
         {
@@ -41,9 +41,9 @@ public class ServiceManager : MonoBehaviour
 
     private void OnDestroy()
     {
-        if (Singleton<AdManager>.Instance != null)
+        if (AdManager.Instance != null)
         {
-            Singleton<AdManager>.Instance.OnAdResultEvent -= Instance_OnAdResultEvent;
+            AdManager.Instance.OnAdResultEvent -= Instance_OnAdResultEvent;
         }
     }
 }
