@@ -12,11 +12,10 @@ public class AdmobHelper
 
     public AdRequest CreateRequest()
     {
-        AdRequest request = string.IsNullOrEmpty(_deviceId) ? new AdRequest.Builder().Build()
-                                                            : new AdRequest.Builder()
-                                                            .AddTestDevice(_deviceId)
-                                                            .Build();
-        return request;
+        return string.IsNullOrEmpty(_deviceId) ? new AdRequest.Builder().Build()
+                                               : new AdRequest.Builder()
+                                               .AddTestDevice(_deviceId)
+                                               .Build();
     }
 
     public BannerView RequestBanner(string id, AdSize size = null, AdPosition position = AdPosition.Bottom)
@@ -29,13 +28,11 @@ public class AdmobHelper
 
     public InterstitialAd RequestInterstitial(string id)
     {
-        InterstitialAd interstitial = new InterstitialAd(id);
-        return interstitial;
+        return new InterstitialAd(id);
     }
 
     public RewardBasedVideoAd RequestRewardBasedVideo(string id)
     {
-        RewardBasedVideoAd rewardBasedVideo = RewardBasedVideoAd.Instance;
-        return rewardBasedVideo;
+        return RewardBasedVideoAd.Instance;
     }
 }

@@ -135,9 +135,8 @@ public class GooglePlayManager : MonoBehaviour
             lb.userScope = UserScope.Global;
             lb.id = "CgkIzrrZm_oeEAIQAA";
             lb.timeScope = TimeScope.AllTime;
-            var array = new [] {Social.localUser.id};
-            lb.SetUserFilter(array);
-            lb.LoadScores(RWResult => { if (RWResult) { _currentScore = (int)lb.localUserScore.value; } });
+            lb.SetUserFilter(new[] { Social.localUser.id });
+            lb.LoadScores(ok => { if (ok) { _currentScore = (int)lb.localUserScore.value; } });
         }
         catch (System.Exception)
         {
