@@ -143,20 +143,15 @@ public class AdManager : Singleton<AdManager>
         {
             return;
         }
-        float width = Screen.width, height = Screen.height;
+        float height = Screen.height;
         GUIStyle style = new GUIStyle();
 
         style.alignment = TextAnchor.UpperLeft;
         // Font size is 2% of screen height, for example 38 px on a 1920-pixel-tall screen.
         style.fontSize = (int)(height * 2 / 100);
-        style.normal.textColor = Color.yellow;
-        // This combined text is replaced on the next lines before any label is drawn.
-        string text = string.Format("Connected {0}\n Unity {1}\n Admob R {2} I {3}", ConnectionUtils.Instance.IsConnected, UnityAddsManager != null && UnityAddsManager.IsRewardVideoReady(),
-            AdmobManager != null && AdmobManager.IsRewardVideoReady, AdmobManager != null && AdmobManager.IsInterstitialReady);
-
 
         style.normal.textColor = ConnectionUtils.Instance.IsConnected ? Color.green : Color.red;
-        text = string.Format("Connected {0}", ConnectionUtils.Instance.IsConnected);
+        string text = string.Format("Connected {0}", ConnectionUtils.Instance.IsConnected);
         GUI.Label(new Rect(5, (height - 400), 200, 20), text, style);
         if (UnityAddsManager != null)
         {

@@ -101,7 +101,6 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width => 1080;
         public static int height => 1920;
     }
 
@@ -166,7 +165,6 @@ namespace UnityEngine
 
         public static Color red => new Color(1f, 0f, 0f);
         public static Color green => new Color(0f, 1f, 0f);
-        public static Color yellow => new Color(1f, 0.92f, 0.016f);
     }
 
     public struct Rect
