@@ -151,12 +151,12 @@ public class MenuManager : MonoBehaviour
         }
         foreach (var item in systems)
         {
-            var emmision = item.emission;
+            var emission = item.emission;
 
-            emmision.enabled = true;
+            emission.enabled = true;
         }
-        var main = SnowParticles.emission;
-        main.enabled = true;
+        var rootEmission = SnowParticles.emission;
+        rootEmission.enabled = true;
     }
 
     public void HideAll()
